@@ -209,7 +209,7 @@ namespace DraviRia.Logging
         {
             if(condition)
             {
-                StackFrame stackFrame = new StackFrame( 1 );
+                StackFrame stackFrame = new StackFrame( 1, true );
                 // The default message names the caller's file and line. These are only filled in
                 // when debug symbols are available.
                 string finalMessage = string.Format( message ?? string.Format("failed - {0}:{1}",stackFrame.GetFileName(), stackFrame.GetFileLineNumber()), values );

@@ -145,6 +145,8 @@ namespace DraviRia.Logging.Tests
             Logger.Assert(true);
             Assert.Equal(new[] { "error: ~ <color=red><b> ASSERT: </b></color> failed", "break: the editor pauses here" }, Lines());
 
+            new Player().Check();
+            Assert.Matches(@"^error: ~ <color=red><b> ASSERT: </b></color> failed - .*LoggerTests\.cs:\d+ \(context: Player\)$", Lines()[0]);
         }
 
         [Fact]
