@@ -26,7 +26,7 @@ namespace DraviRia.Logging
     ///     }
     ///     
     /// </summary>
-    [ShouldLog(DraviRia.Logging.LogLevel.Warnings, DraviRia.Logging.LogLevel.AllErrors)]
+    [ShouldLog(DraviRia.Logging.LogLevel.Warnings, DraviRia.Logging.LogLevel.Warnings)]
     public static class Logger
     {
         
@@ -222,9 +222,6 @@ namespace DraviRia.Logging
         /// </summary>
         public static void LogDebug(this Object parent, string p_str, params object[] values)
         {
-            // This sets the shared flag before filtering, whatever the calling class's threshold
-            // is.
-            isInDebug = true;
             Logger.LogInternal(string.Format(p_str, values), new StackFrame(1), LogLevel.Debug, parent);
         }
 

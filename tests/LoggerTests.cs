@@ -34,7 +34,7 @@ namespace DraviRia.Logging.Tests
             Logger.LogWarning("warning");
             Logger.LogError("error");
         }
-        public void Debug() { Logger.LogDebug("spawned"); }
+        public void Debug() { Logger.LogDebug("spawned"); this.LogDebug("spawned"); }
     }
 
     public class Boss : Enemy
@@ -125,11 +125,12 @@ namespace DraviRia.Logging.Tests
         {
             Application.platform = RuntimePlatform.WindowsEditor;
             new Enemy().Debug();
-            Assert.Equal(new[] { "warning: ~ <color=yellow> Warning: </color> A debug log was called however file is not in debug mode, please remove." }, Lines());
+            var removal = "warning: ~ <color=yellow> Warning: </color> A debug log was called however file is not in debug mode, please remove.";
+            Assert.Equal(new[] { removal, removal }, Lines());
 
             Application.platform = RuntimePlatform.LinuxPlayer;
             new Enemy().Debug();
-            Assert.Empty(Lines());
+            Assert.Equal(new[] { removal, removal }, Lines());
 
             new Player().Debug();
             Logger.Log("dropped");
