@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine assembly (UnityEngine). It is not the engine: it holds only the
-// members that src/Loggger.cs uses, so that the logger builds and runs outside Unity. Each Debug
+// members that src/Logger.cs uses, so that the logger builds and runs outside Unity. Each Debug
 // call writes one line to standard output.
 namespace UnityEngine
 {
